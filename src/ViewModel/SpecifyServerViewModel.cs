@@ -88,10 +88,9 @@ namespace LicenseServerControlPanel.ViewModel {
                     this.Port = RemoteLicenseServer.Current.Port.ToString();
                     this.ErrorMessage = string.Empty;
                 } else {
-                    // ErrorMessage raises no change notification, so a bound view only shows it if
-                    // it re-reads the property.
                     this.ErrorMessage = "Unable to locate license server";
                 }
+                this.OnPropertyChanged("ErrorMessage");
             } finally {
                 RemoteLicenseServer.Current.ServerName = originalServerName;
                 RemoteLicenseServer.Current.Port = originalPort;
