@@ -53,27 +53,28 @@ namespace LicenseServerControlPanel.Tests {
             Assert.Null(form.ProductVersion);
         }
 
-        [Fact]
-        public void ActivateNeedsEveryFieldAndAValidEmail() {
+        private LicenseRequestViewModel FillRequestForm() {
             Controller.NavigateToRequestLicense("Atlas Designer", "2026.1");
             LicenseRequestViewModel form = (LicenseRequestViewModel)Controller.CurrentViewModel;
             form.SerialNumber = "AD-1234";
+            form.LicensedTo = "admin@example.com";
+            return form;
+        }
+
+        [Fact]
+        public void ActivateNeedsEveryFieldAndAValidEmail() {
+            LicenseRequestViewModel form = FillRequestForm();
+            Assert.True(TaskCommand(form, "ActivateLicense").CanExecute(null));
             form.LicensedTo = "admin";
             Assert.False(TaskCommand(form, "ActivateLicense").CanExecute(null));
             form.LicensedTo = "admin@example.com";
-            Assert.True(TaskCommand(form, "ActivateLicense").CanExecute(null));
             form.ProductVersion = null;
             Assert.False(TaskCommand(form, "ActivateLicense").CanExecute(null));
         }
 
         [Fact]
         public void ARefusedActivationOffersTheRequestForSaving() {
-            Controller.NavigateToRequestLicense("Atlas Designer", "2026.1");
-            LicenseRequestViewModel form = (LicenseRequestViewModel)Controller.CurrentViewModel;
-            form.SerialNumber = "AD-1234";
-            form.LicensedTo = "admin@example.com";
-
-            TaskCommand(form, "ActivateLicense").Execute(null);
+            TaskCommand(FillRequestForm(), "ActivateLicense").Execute(null);
 
             Assert.IsType<SaveLicenseRequestViewModel>(Controller.CurrentViewModel);
             string request = RemoteLicenseServer.Current.GenerateLicenseRequest("Atlas Designer", "2026.1", "AD-1234", "admin@example.com");
