@@ -4,7 +4,6 @@
 using BIG.Framework.Licensing;
 using System;
 using System.Collections.Specialized;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
