@@ -96,9 +96,19 @@ namespace LicenseServerControlPanel.ViewModel {
             } else {
                 // The response is stored on the server before navigating, so the
                 // registered-licenses view lists the new license when it loads.
-                RemoteLicenseServer.Current.SaveLicenseResponse(responseFile);
+                if (!RemoteLicenseServer.Current.SaveLicenseResponse(responseFile)) {
+                    ShowSaveResponseFailed();
+                }
                 this.Controller.NavigateToRegisteredLicenses();
             }
+        }
+
+        /// <summary>
+        /// Tells that the server didn't store the response. MessageBox stays out of
+        /// HandleActivateLicense, so the activation runs where WPF doesn't.
+        /// </summary>
+        private static void ShowSaveResponseFailed() {
+            MessageBox.Show("Saving the response file failed !");
         }
 
         /// <summary>

@@ -98,6 +98,7 @@ namespace LicenseServerControlPanel.ViewModel {
             //If only one license that is null
             if (licences.Count == 1 && licences[0] == null) {
                 //Break after setting license
+                OnPropertyChanged("RegisteredLicenses");
                 return;
             }
 
