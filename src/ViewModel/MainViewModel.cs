@@ -37,12 +37,12 @@ namespace LicenseServerControlPanel.ViewModel {
         /// LicenseServerTitle is derived from this flag, so both names are raised together. Both
         /// are raised only when the value actually changes.
         /// </summary>
-        public bool IsLicenseServerIsAvailable {
+        public bool IsLicenseServerAvailable {
             get { return _isLicenseServerAvailable; }
             set {
                 if (_isLicenseServerAvailable != value) {
                     _isLicenseServerAvailable = value;
-                    OnPropertyChanged("IsLicenseServerIsAvailable");
+                    OnPropertyChanged("IsLicenseServerAvailable");
                     OnPropertyChanged("LicenseServerTitle");
                 }
             }
@@ -108,7 +108,7 @@ namespace LicenseServerControlPanel.ViewModel {
             this.Controller.NavigateToSpecifyServer();
             this.ServerName = RemoteLicenseServer.Current.ServerName;
             this.Port = RemoteLicenseServer.Current.Port;
-            this.IsLicenseServerIsAvailable = RemoteLicenseServer.Current.IsLicenseServerInitialized;
+            this.IsLicenseServerAvailable = RemoteLicenseServer.Current.IsLicenseServerInitialized;
         }
 
         private void NavigateToRegisteredLicenses() {
@@ -123,7 +123,7 @@ namespace LicenseServerControlPanel.ViewModel {
             // The ping result is stored on the shared server object. Both navigation commands read
             // it to decide whether they are enabled.
             RemoteLicenseServer.Current.IsLicenseServerInitialized = RemoteLicenseServer.Current.PingLicenseServer(this.ServerName, this.Port);
-            this.IsLicenseServerIsAvailable = RemoteLicenseServer.Current.IsLicenseServerInitialized;
+            this.IsLicenseServerAvailable = RemoteLicenseServer.Current.IsLicenseServerInitialized;
         }
     }
 }
