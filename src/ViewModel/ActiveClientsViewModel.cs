@@ -10,7 +10,7 @@ using System.Windows.Data;
 namespace LicenseServerControlPanel.ViewModel {
     public class ActiveClientsViewModel : BaseViewModel {
         private const string allProductsFilter = "(All products)";
-        private LicenseServerControlPanel.Model.ActiveClientFilterItem _selectedFilterCriteria;
+        private ActiveClientFilterItem _selectedFilterCriteria;
         private ObservableCollection<ActiveClientInfo> _activeClients = new ObservableCollection<ActiveClientInfo>();
         private ObservableCollection<ActiveClientFilterItem> _filterCriteria = new ObservableCollection<ActiveClientFilterItem>();
         /// <summary>
@@ -66,7 +66,7 @@ namespace LicenseServerControlPanel.ViewModel {
         /// </summary>
         private void LoadActiveClients() {
             //Saves the name of current filter just in case the user has filtered a specific product
-            string _previousSearchFilter = _selectedFilterCriteriaKey;
+            string previousSearchFilter = _selectedFilterCriteriaKey;
 
             //Finds all active clients
             ActiveClientInfo[] clients = RemoteLicenseServer.Current.ListActiveClients();
@@ -97,12 +97,12 @@ namespace LicenseServerControlPanel.ViewModel {
             OnPropertyChanged("FilterCriteria");
 
             //If the user was searching for a specifc product after refreshing the ui
-            if (!string.IsNullOrEmpty(_previousSearchFilter)) {
+            if (!string.IsNullOrEmpty(previousSearchFilter)) {
 
                 //Searches to make sure product they searched for still exsits after new data
-                if (_filterCriteria.Where(f => f.Key == _previousSearchFilter).Count() > 0) {
+                if (_filterCriteria.Where(f => f.Key == previousSearchFilter).Count() > 0) {
                     //If product was found, set the filter again
-                    SelectedFilterCriteria = _filterCriteria.Where(i => i.Key == _previousSearchFilter).First();
+                    SelectedFilterCriteria = _filterCriteria.Where(i => i.Key == previousSearchFilter).First();
                 } else {
                     //If the product was not found, clear the selected filter
                     _selectedFilterCriteriaKey = null;
@@ -121,19 +121,19 @@ namespace LicenseServerControlPanel.ViewModel {
         /// </summary>
         private void FilterActiveClients(ActiveClientFilterItem filterItem) {
             //Finds Active Clients in ui
-            ICollectionView ClientView = CollectionViewSource.GetDefaultView(_activeClients);
+            ICollectionView clientView = CollectionViewSource.GetDefaultView(_activeClients);
 
             //If there is no filter or user has selected all
              if(filterItem == null || filterItem.ProductName == allProductsFilter) {
                 //Any filter will be set to null
-                ClientView.Filter = null;
+                clientView.Filter = null;
 
                 //no filtering needed return
                 return;
             }
 
             //Sets filter to only show Searched Product Name and Version
-            ClientView.Filter = obj => (obj as ActiveClientInfo).ProductName == filterItem.ProductName && (obj as ActiveClientInfo).ProductVersion == filterItem.ProductVersion;
+            clientView.Filter = obj => (obj as ActiveClientInfo).ProductName == filterItem.ProductName && (obj as ActiveClientInfo).ProductVersion == filterItem.ProductVersion;
         }
 
         private void Refresh() {
