@@ -129,7 +129,7 @@ namespace LicenseServerControlPanel.ViewModel {
 
         private bool IsValidEmail(string licensedTo) {
             try {
-                var addr = new System.Net.Mail.MailAddress(licensedTo);
+                new System.Net.Mail.MailAddress(licensedTo);
                 return true;
             } catch {
                 return false;

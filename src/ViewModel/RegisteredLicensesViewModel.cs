@@ -105,11 +105,8 @@ namespace LicenseServerControlPanel.ViewModel {
             //Goes through each licence recieved
             foreach (var license in licences) {
 
-                //stores licence recieved
-                var tempLicense = license;
-
                 //Counts amount of clients per product version
-                int clientCount = activeClients.Where(c => c.ProductName == tempLicense.Product && c.ProductVersion == tempLicense.ProductVersion).Count();
+                int clientCount = activeClients.Where(c => c.ProductName == license.Product && c.ProductVersion == license.ProductVersion).Count();
 
                 //Adds new Registered License models to Licenses History
                 _registeredLicenses.Add(new RegisteredLicense(license.Product, license.ProductVersion, license.LicenseExpiration, license.NumberOfLicenses, clientCount));
