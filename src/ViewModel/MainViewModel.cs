@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows.Input;
 using LicenseServerControlPanel.Command;
-using LicenseServerControlPanel;
 
 namespace LicenseServerControlPanel.ViewModel {
     public class MainViewModel : BaseViewModel {

@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using BIG.Framework.Licensing;
-using System.Windows.Media.Animation;
 
 namespace LicenseServerControlPanel.ViewModel {
     public class RegisteredLicensesViewModel : BaseViewModel {

@@ -1,4 +1,3 @@
-using BIG.Framework.Licensing;
 using LicenseServerControlPanel.Command;
 using Microsoft.Win32;
 using System.IO;

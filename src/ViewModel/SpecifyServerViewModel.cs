@@ -1,5 +1,4 @@
 using LicenseServerControlPanel.Command;
-using System.Net.Sockets;
 using System.Windows.Input;
 
 namespace LicenseServerControlPanel.ViewModel {
